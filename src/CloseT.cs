@@ -69,7 +69,7 @@ namespace IUW
                         myIUW.saveThree(f.FileName);
                         break;
                 }
-                Dispose();
+                Close();
             }
         }
 
@@ -98,7 +98,7 @@ namespace IUW
             myIUW.single = -1;
             myIUW.disk_num = -1;
             myIUW.singleofclose = 0;
-            Dispose();
+            Close();
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace IUW
         /// </summary>
         private void button3_Click(object sender, EventArgs e)
         {
-            Dispose();
+            Close();
         }
 
         protected override void Dispose(bool disposing)

@@ -93,7 +93,7 @@ namespace IUW
             foreach (string i in files)
             {
                 string j = null;
-                j = i.Replace(myIUW.Get_Path() + "\\templets\\", "");
+                j = Path.GetFileName(i);
                 j = "android:" + j;
                 j = j.Replace(".ixl", "");
                 comboBox1.Items.Add(j);
@@ -381,7 +381,7 @@ namespace IUW
             }
             // Reached only after a valid choice. Failed checks return earlier and keep the dialog
             // open.
-            Dispose();
+            Close();
         }
 
         protected override void Dispose(bool disposing)
