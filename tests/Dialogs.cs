@@ -89,12 +89,17 @@ namespace IUW.Tests
         }
 
         /// <summary>
-        /// Clicks a button with the mouse cursor over it, as Setting finds a row by the cursor.
+        /// Puts the mouse cursor over c, as Setting finds a row by the control under the cursor.
         /// </summary>
+        public static void PointAt(Control c)
+        {
+            Cursor.Position = c.PointToScreen(new Point(c.Width / 2, c.Height / 2));
+        }
+
         public static void Press(Form form, string button)
         {
             Button b = Find<Button>(form, button);
-            Cursor.Position = b.PointToScreen(new Point(b.Width / 2, b.Height / 2));
+            PointAt(b);
             b.PerformClick();
         }
 

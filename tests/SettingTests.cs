@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -24,7 +23,7 @@ namespace IUW.Tests
         private static void Check(Form f, int row)
         {
             CheckBox c = Find<CheckBox>(f, "checkBox" + row);
-            Cursor.Position = c.PointToScreen(new Point(c.Width / 2, c.Height / 2));
+            PointAt(c);
             c.Checked = true;
         }
 
