@@ -14,7 +14,7 @@ namespace IUW
         public uint[] setsec = new uint[20];
         public uint[] setin0 = new uint[20];
         public uint[] setin1 = new uint[20];
-        public uint[] setlen = new uint[20];
-        public int setTotallength;
+        public ulong[] setlen = new ulong[20];
+        public long setTotallength;
     }
 }

@@ -123,6 +123,8 @@ namespace IUW
         /// </summary>
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            for (int i = groupBox3.Controls.Count - 1; i >= 0; i--)
+                groupBox3.Controls[i].Dispose();
             groupBox3.Controls.Clear();
             string s = null;
             s = comboBox1.Text;
@@ -197,9 +199,9 @@ namespace IUW
 
         private void b_Click(object sender, EventArgs e)
         {
-            // The clicked control is found by hit-testing the cursor, and its name suffix gives
-            // the row. For example, "button3" split on 'n' ends in "3".
-            Control C = GetControl(this);
+            // The clicked button's name suffix gives the row. For example, "button3" split on 'n'
+            // ends in "3".
+            Control C = (Control)sender;
             string name = C.Name;
             string[] temp = name.Split('n');
             int num = GetNum(temp[temp.Length - 1]);
@@ -213,7 +215,7 @@ namespace IUW
 
         private void C_ChangeCheck(object sender, EventArgs e)
         {
-            Control C = GetControl(this);
+            Control C = (Control)sender;
             string name = C.Name;
             string[] temp = name.Split('x');
             // "checkBox12" split on 'x' ends in "12".
@@ -246,7 +248,7 @@ namespace IUW
         }
 
         /// <summary>
-        /// Maps "0" through "16" to a row index. Any other text gives -1.
+        /// Maps "0" through "19" to a row index. Any other text gives -1.
         /// </summary>
         private int GetNum(string name)
         {
@@ -269,6 +271,9 @@ namespace IUW
                 case "14": return 14;
                 case "15": return 15;
                 case "16": return 16;
+                case "17": return 17;
+                case "18": return 18;
+                case "19": return 19;
                 default: return -1;
             }
 
@@ -316,6 +321,7 @@ namespace IUW
                     SystemServer.setPath = typePath;
                     // setCount is the template's full image count, not the number of checked rows.
                     SystemServer.setCount = TemplateLoad(typePath);
+                    SystemServer.setTotallength = 0;
                     ImageDesc t = new ImageDesc();
                     string res = null;
                     for (int i = 0; i < count; i++)
@@ -357,10 +363,9 @@ namespace IUW
                             }
 
                             FileInfo fi = new FileInfo(TBS[i].Text);
-                            // The size is read from disk at Apply time. A missing file throws, and
-                            // images of 2 GiB or more overflow Convert.ToInt32.
-                            SystemServer.setlen[i] = Convert.ToUInt32(fi.Length);
-                            SystemServer.setTotallength += Convert.ToInt32(fi.Length);
+                            // The size is read from disk at Apply time. A missing file throws.
+                            SystemServer.setlen[i] = Convert.ToUInt64(fi.Length);
+                            SystemServer.setTotallength += Convert.ToInt64(fi.Length);
 
                         }
                         else

@@ -31,10 +31,11 @@ namespace IUW.Tests
             Directory.Delete(dir, true);
         }
 
-        protected string Image(string name, int size)
+        protected string Image(string name, long size)
         {
             string path = Path.Combine(dir, name);
-            File.WriteAllBytes(path, new byte[size]);
+            using (FileStream f = File.Create(path))
+                f.SetLength(size);
             return path;
         }
     }
@@ -89,7 +90,7 @@ namespace IUW.Tests
         }
 
         /// <summary>
-        /// Puts the mouse cursor over c, as Setting finds a row by the control under the cursor.
+        /// Puts the mouse cursor over c, as a click with the mouse would.
         /// </summary>
         public static void PointAt(Control c)
         {
