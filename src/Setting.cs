@@ -30,7 +30,7 @@ namespace IUW
             public int Essential;
         };
 
-        #region DLLınler
+        #region Template.dll
         /// <summary>
         /// TemplateLoad returns the image count, or zero or less for an unusable template. Each
         /// load here is followed by TemplateRelease.
