@@ -85,15 +85,13 @@ namespace IUW
                 radioButton2.Checked = true;
             }
 
-            string[] files = null;
             // Each template file becomes an entry "android:name" with ".ixl" removed. For example,
             // templets\X.ixl is listed as android:X.
-            files = Directory.GetFiles(myIUW.Get_Path() + "\\templets");
+            string[] files = Directory.GetFiles(myIUW.Get_Path() + "\\templets");
        
             foreach (string i in files)
             {
-                string j = null;
-                j = Path.GetFileName(i);
+                string j = Path.GetFileName(i);
                 j = "android:" + j;
                 j = j.Replace(".ixl", "");
                 comboBox1.Items.Add(j);
@@ -126,25 +124,20 @@ namespace IUW
             for (int i = groupBox3.Controls.Count - 1; i >= 0; i--)
                 groupBox3.Controls[i].Dispose();
             groupBox3.Controls.Clear();
-            string s = null;
-            s = comboBox1.Text;
-            string[] file_info = s.Split(':');
+            string[] file_info = comboBox1.Text.Split(':');
             // The text after "android:" maps back to templets\<name>.ixl.
             typePath = myIUW.Get_Path() + "\\templets\\" + file_info[1] + ".ixl";
             count = TemplateLoad(typePath);
             if (count > 0)
             {
                 ImageDesc t = new ImageDesc();
-                string res = null;
-                string[] getname = new string[count];
                 for (int i = 0; i < count; i++)
                 {
                     TemplateGetInfo(ref t, i);
                     // Text after the first NUL is buffer padding, so only the part before it is
                     // kept.
-                    res = new String(t.Name);
+                    string res = new String(t.Name);
                     string[] name = res.Split('\0');
-                    getname[i] = name[0];
                     CheckBox CB = new CheckBox();
                     CB.Name = "checkBox" + i.ToString();
                     CB.Text = name[0];
@@ -323,11 +316,10 @@ namespace IUW
                     SystemServer.setCount = TemplateLoad(typePath);
                     SystemServer.setTotallength = 0;
                     ImageDesc t = new ImageDesc();
-                    string res = null;
                     for (int i = 0; i < count; i++)
                     {
                         TemplateGetInfo(ref t, i);
-                        res = new String(t.Name);
+                        string res = new String(t.Name);
                         string[] name = res.Split('\0');
                         if (CBS[i].Checked == true)
                         {
@@ -365,7 +357,7 @@ namespace IUW
                             FileInfo fi = new FileInfo(TBS[i].Text);
                             // The size is read from disk at Apply time. A missing file throws.
                             SystemServer.setlen[i] = Convert.ToUInt64(fi.Length);
-                            SystemServer.setTotallength += Convert.ToInt64(fi.Length);
+                            SystemServer.setTotallength += fi.Length;
 
                         }
                         else
